@@ -7,6 +7,8 @@ using UnityEngine.UI;
 /// made once and shared by every load.
 /// </summary>
 public static class MainScene {
+	/// <summary>Where the accelerator and brake buttons stand on the 800 by 600 pixel screen.</summary>
+	public static readonly Vector3 accelerator = new Vector3 (700, 80, 0), brake = new Vector3 (100, 80, 0);
 	static GameObject road, cross, traffic;
 
 	public static void Build () {
@@ -40,8 +42,8 @@ public static class MainScene {
 		pc.distance = Label (hud, "distance");
 		pc.rateText = Label (hud, "rate");
 		pc.fuelMetor = Make ("fuel", hud, 0, 0, 0).transform;
-		pc.ap = Button ("accelerator", 700);
-		pc.bp = Button ("brake", 100);
+		pc.ap = Button ("accelerator", accelerator);
+		pc.bp = Button ("brake", brake);
 		pc.dialog = Make ("dialog", hud, 400, 300, 0);
 		pc.sc_ty = Label (pc.dialog, "type");
 		pc.sc_d = Label (pc.dialog, "distance");
@@ -115,10 +117,9 @@ public static class MainScene {
 		return Make (name, parent, 0, 0, 0).AddComponent<Text> ();
 	}
 
-	/// <summary>A 150 by 100 pixel button at the bottom of the screen.</summary>
-	static RectTransform Button (string name, float x) {
+	static RectTransform Button (string name, Vector3 position) {
 		var r = new GameObject (name).AddComponent<RectTransform> ();
-		r.position = new Vector3 (x, 80, 0);
+		r.position = position;
 		r.rect = new Rect { width = 150, height = 100 };
 		return r;
 	}

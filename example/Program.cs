@@ -43,7 +43,7 @@ public static class Program {
 		if (pc != null && keys.Contains ('p') && pc.dialog.activeSelf)
 			pc.Replay ();
 		Input.acceleration = new Vector3 (keys.Contains ('L') ? -0.5f : keys.Contains ('R') ? 0.5f : 0, 0, 0);
-		var rest = keys.Contains ('a') ? new Vector3 (700, 80, 0) : keys.Contains ('b') ? new Vector3 (100, 80, 0) : new Vector3 (400, 550, 0);
+		var rest = keys.Contains ('a') ? MainScene.accelerator : keys.Contains ('b') ? MainScene.brake : new Vector3 (400, 550, 0);
 		for (int i = 0; i < seconds * 60; i++) {
 			Input.mouseHeld = i == 0 && (keys.Contains ('l') || keys.Contains ('r'));
 			Input.mousePosition = Input.mouseHeld ? new Vector3 (keys.Contains ('l') ? 200 : 600, 300, 0) : rest;

@@ -79,11 +79,11 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void CrashInTheOncomingLaneEndsTheRun () {
+	public void CrashInTheOncomingLaneEndsTheRunAndFreezesTheCar () {
 		var pc = Load ();
 		Program.Run (2, "a");
 		Program.Run (1, "l");
-		for (int i = 0; i < 60 && !pc.gameOver; i++)
+		for (int i = 0; i < 60 && !pc.dialog.activeSelf; i++)
 			Program.Run (1, "");
 		Assert.Equal ("CRASH !!", pc.sc_ty.text);
 		Assert.Equal ("penalty:-10%", pc.sc_p.text);
@@ -110,6 +110,8 @@ public class JobTests {
 	[Fact]
 	public void RoadIsMadeAheadAndRemovedBehind () {
 		Load ();
+		// A seed whose next draws make a section with scenery (-1) at z = 200.
+		Program.All<StageGenerator> ().First ().rnd.v = -1582147932;
 		DriveFar ();
 		var roads = Program.All<Road> ().ToList ();
 		float z = PlayerCar.pos;
@@ -118,6 +120,7 @@ public class JobTests {
 		Assert.DoesNotContain (roads, r => r.transform.position.z < z - 200);
 		Assert.Contains (roads, r => r.type == 0);
 		Assert.Contains (roads, r => r.type == 1);
+		Assert.Contains (roads, r => r.scenary != 0);
 		Assert.All (roads, r => Assert.Equal (r.type == 0 && r.scenary == 0, r.transform.FindChild ("tree") != null));
 	}
 
@@ -126,17 +129,19 @@ public class JobTests {
 		Load ();
 		Program.Run (0.1f, "");
 		var far = TrafficCar.cars.First (c => c.dir == 0 && c.transform.position.z > 300);
-		TrafficCar red = null, queued = null;
-		for (int i = 0; i < 60 * 60 && (red == null || queued == null); i++) {
+		for (int i = 0; i < 60 * 30 && TrafficCar.cars.Contains (far); i++)
 			Program.Run (1 / 60f, "");
-			red = red ?? TrafficCar.cars.FirstOrDefault (c => c.dir == 0 && c.reason == "the traffic light is red");
-			queued = queued ?? TrafficCar.cars.FirstOrDefault (c => c.dir == 0 && c.reason == "there is a car in front of me");
+		Assert.InRange (far.transform.position.z, 400, 401);
+		TrafficCar red = null, queued = null;
+		for (int i = 0; i < 60 * 60 && queued == null; i++) {
+			Program.Run (1 / 60f, "");
+			red = TrafficCar.cars.FirstOrDefault (c => c.dir == 0 && c.reason == "the traffic light is red");
+			queued = TrafficCar.cars.FirstOrDefault (c => c.dir == 0 && c.reason == "there is a car in front of me");
 		}
 		Assert.Equal (0, queued.speed);
-		Assert.DoesNotContain (far, TrafficCar.cars);
 		var light = TrafficLight.tls.First (l => Mathf.Abs (l.transform.position.z - red.transform.position.z) < 20);
 		float z = red.transform.position.z;
-		while (light.state != 2)
+		for (int i = 0; i < 60 * 30 && light.state != 2; i++)
 			Program.Run (1 / 60f, "");
 		Program.Run (1, "");
 		Assert.True (red.transform.position.z > z);
