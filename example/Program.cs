@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,7 +23,7 @@ public static class Program {
 			var words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 				continue;
-			Run (float.Parse (words [0]), words.Length > 1 ? words [1] : "");
+			Run (float.Parse (words [0], CultureInfo.InvariantCulture), words.Length > 1 ? words [1] : "");
 			Console.WriteLine (Hud ());
 		}
 	}

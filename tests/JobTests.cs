@@ -13,7 +13,7 @@ public class JobTests {
 		return Program.Player;
 	}
 
-	/// <summary>Holds the accelerator for the tank's last second, then coasts with the traffic stopped.</summary>
+	/// <summary>Holds the accelerator until the tank is empty, then coasts, with the traffic stopped.</summary>
 	static void DriveFar () {
 		TrafficCar.stopCars = true;
 		Program.Run (4, "a");
