@@ -35,19 +35,20 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// Keys: a / b the mouse rests on the accelerator / brake; l / r one click on the left / right
-	/// half of the road at the first frame; L / R the device tilted left / right; p the dialog's
-	/// replay button, there only while the dialog shows.
+	/// Keys: a / b the mouse held on the accelerator / brake; l / r one click on the left / right
+	/// half of the road, the mouse let go at the first frame and pressed at the second; L / R the
+	/// device tilted left / right; p the dialog's replay button, there only while the dialog shows.
 	/// </summary>
 	public static void Run (float seconds, string keys) {
 		var pc = Player;
 		if (pc != null && keys.Contains ('p') && pc.dialog.activeSelf)
 			pc.Replay ();
 		Input.acceleration = new Vector3 (keys.Contains ('L') ? -0.5f : keys.Contains ('R') ? 0.5f : 0, 0, 0);
+		bool hold = keys.Contains ('a') || keys.Contains ('b'), click = keys.Contains ('l') || keys.Contains ('r');
 		var rest = keys.Contains ('a') ? MainScene.accelerator : keys.Contains ('b') ? MainScene.brake : new Vector3 (400, 550, 0);
 		for (int i = 0; i < seconds * 60; i++) {
-			Input.mouseHeld = i == 0 && (keys.Contains ('l') || keys.Contains ('r'));
-			Input.mousePosition = Input.mouseHeld ? new Vector3 (keys.Contains ('l') ? 200 : 600, 300, 0) : rest;
+			Input.mouseHeld = click && i < 2 ? i == 1 : hold;
+			Input.mousePosition = click && i == 1 ? new Vector3 (keys.Contains ('l') ? 200 : 600, 300, 0) : rest;
 			Host.Frame (1 / 60f);
 			time += 1 / 60f;
 		}

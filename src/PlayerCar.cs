@@ -227,6 +227,7 @@ public class PlayerCar : MonoBehaviour {
 		// Brake is checked before accelerate, so a touch on the brake wins; with no button held
 		// the car coasts.
 		for(int i=0;i<count;i++){
+			if(!InputController.getTouch(i))continue;
 			Vector2 pos=InputController.getTouchPos(i);
 			if(bp.transform.position.y-bp.rect.height*0.5f < pos.y && pos.y < bp.transform.position.y+bp.rect.height*0.5f &&
 			   bp.transform.position.x-bp.rect.width*0.5f < pos.x && pos.x < bp.transform.position.x+bp.rect.width*0.5f ){

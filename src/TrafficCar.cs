@@ -106,7 +106,7 @@ public class TrafficCar : MonoBehaviour
 						reason = "the traffic light is red";
 					}
 				}else{
-					if (dd > 8&& dd > 11)
+					if (dd > 8&& dd < 11)
 					{
 						speed = 0;
 						reason = "the traffic light is red";

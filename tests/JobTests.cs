@@ -42,10 +42,11 @@ public class JobTests {
 	public void ClicksTiltAndFingersChangeLane () {
 		var pc = Load ();
 		Program.Run (1, "a");
-		Program.Run (0.05f, "la");
+		Program.Run (0.1f, "la");
 		Assert.True (pc.transform.position.x < 2 && pc.transform.position.x > -2);
 		Program.Run (1, "a");
 		Assert.Equal (-2, pc.transform.position.x);
+		Program.Run (1 / 60f, "");
 		Input.mouseHeld = true;
 		Input.mousePosition = pc.ap.position;
 		Host.Frame (1 / 60f);
