@@ -29,7 +29,7 @@ public class StageGenerator : MonoBehaviour {
 				r.scenary=(rnd.rand()%30)/15;
 			}
 			else{
-				GameObject gm=(GameObject)Instantiate(cross,new Vector3(0,0,generated*100+100),Quaternion.identity);
+				Instantiate(cross,new Vector3(0,0,generated*100+100),Quaternion.identity);
 			
 			}
 

@@ -73,7 +73,6 @@ public class TrafficCar : MonoBehaviour
 		tg.enabled = inited;
 
 		var speed = 1f;
-		Ray ray = new Ray(transform.position + new Vector3(0, 0.1f, 0), transform.rotation * Vector3.forward);
 
 		if (dir == 0 || dir == 1)
 		{
@@ -81,8 +80,7 @@ public class TrafficCar : MonoBehaviour
 
 			for (int i=0;i<TrafficLight.tls.Count;i++)
 			{
-				var dif = TrafficLight.tls[i].transform.position.z;
-				var dd = posz - dif;
+				var dd = posz - TrafficLight.tls[i].transform.position.z;
 				if (TrafficLight.tls[i].state == 2)
 				{
 					continue;
