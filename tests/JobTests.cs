@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, run through the example's scene "main".</summary>
+/// <summary>One test for each thing the game does, run through the example's scene "main".</summary>
 public class JobTests {
 	static PlayerCar Load () {
 		Application.platform = RuntimePlatform.LinuxPlayer;
